@@ -602,7 +602,7 @@ namespace MyTextIsTreasure
 			// Retrieves the data from the clipboard.
 			IDataObject iData = System.Windows.Forms.Clipboard.GetDataObject();
 			// Checks if data is in Text format
-			if (iData.GetData(DataFormats.StringFormat) != null) 
+			if (iData != null && iData.GetData(DataFormats.StringFormat) != null) 
 			{
 				this.mnuPaste.Enabled = true;
 			}

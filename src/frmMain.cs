@@ -1154,8 +1154,8 @@ namespace MyTextIsTreasure
 		}
 
 		/// <summary>
-		/// IdleTime is read from config as seconds on every tick. The password dialog is closed
-		/// before the form, so an open dialog does not keep the app alive.
+		/// IdleTime is read from config as seconds on every tick. An open password dialog is closed
+		/// on one tick and the form on the next, from the main loop, so that the app ends.
 		/// </summary>
 		private void timeKiller_Tick(object sender, System.EventArgs e)
 		{
@@ -1166,6 +1166,7 @@ namespace MyTextIsTreasure
                 {
                     fSenhas.Close();
                     fSenhas = null;
+                    return;
                 }
                 this.Close();
 			}

@@ -24,7 +24,7 @@ public class FileTests : TreasureTest
 
 		// An opened treasure saves again with its password, without asking
 		Text(f).Text = "my secret text, edited";
-		Key(f, "txtText_KeyDown", Keys.Control | Keys.S);
+		Handle(f, "txtText_KeyDown", new KeyEventArgs(Keys.Control | Keys.S));
 		Assert.True(f.Saved);
 
 		Menu(f, "mnuNew").PerformClick();

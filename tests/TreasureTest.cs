@@ -136,9 +136,10 @@ public abstract class TreasureTest : IDisposable
 		}
 	}
 
-	protected static void Key(frmMain f, string handler, Keys keys)
+	/// <summary>Runs one of frmMain's handlers: the buttons of a window that is not shown do not click.</summary>
+	protected static void Handle(frmMain f, string handler, EventArgs e)
 	{
-		f.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, new KeyEventArgs(keys) });
+		f.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, e });
 	}
 
 	/// <summary>Types a path into the file dialog and opens or saves it.</summary>

@@ -539,6 +539,8 @@ namespace MyTextIsTreasure
 				case Program.ContextEnum.TextLoaded :
 				{
 					// New text loaded from a text file
+					Program.CatManager.Categories.Clear();
+					builCategoriesMenu();
 					Program.Password = null;
 					Program.CurrentFilename = null;
 					this.Text = "New - " + Globals.ApplicationName;
@@ -801,12 +803,12 @@ namespace MyTextIsTreasure
 		}
 
 		/// <summary>
-		/// Returns false only when nothing was saved: empty text, a cancelled file dialog, or a
-		/// cancelled password prompt. Write errors are shown to the user but still return true.
+		/// Returns false when nothing was saved: empty text, a cancelled file dialog, a cancelled
+		/// password prompt, or a write error, which is shown to the user.
 		/// </summary>
 		private bool SaveCryptFile()
 		{
-			// Returns true if save the file and false if user cancels the save operation
+			// Returns true if save the file and false if user cancels the save operation or it fails
 			bool needPWD = false;
 			if(txtText.Text.Equals(string.Empty))
 			{
@@ -871,11 +873,13 @@ namespace MyTextIsTreasure
 			}
 			catch(UnauthorizedAccessException)
 			{
-				Globals.MessageError(string.Format(Globals.PERMISSION_ERROR, saveFileDialog.FileName));
+				Globals.MessageError(string.Format(Globals.PERMISSION_ERROR, Program.CurrentFilename));
+				return false;
 			}
 			catch(Exception ex)
 			{
 				Globals.MessageError(ex);
+				return false;
 			}
 			return true;
 		}
@@ -886,7 +890,8 @@ namespace MyTextIsTreasure
 			fSenhas.Filename = System.IO.Path.GetFileName(Program.CurrentFilename);
 			fSenhas.SenhaContext = Program.SenhaContextEnum.Save;
 			fSenhas.ShowDialog();
-			if(fSenhas.isOK == false)
+			// The idle exit may have closed the dialog and dropped fSenhas
+			if(fSenhas == null || fSenhas.isOK == false)
 			{
 				return false;
 			}
@@ -925,7 +930,11 @@ namespace MyTextIsTreasure
 
 		private void mnuChangePassword_Click(object sender, System.EventArgs e)
 		{
-			ChangePassword();
+			// The treasure on disk keeps the old password until it is saved again
+			if(ChangePassword() && Program.CurrentFilename != null)
+			{
+				this.setSaved(false);
+			}
 		}
 
 		private void btnPrevious_Click(object sender, System.EventArgs e)

@@ -45,7 +45,9 @@ public class FileTests : TreasureTest
 		string txt = NewPath(".txt");
 		File.WriteAllText(txt, "line one\nline two");
 		frmMain f = NewMain(false);
-		Answer(FileName(txt));
+		// The categories of the text before are not carried into the file opened
+		Answer(Fill("Add", "txtName=A"), Fill("Close"), Fill("No"), FileName(txt));
+		Menu(f, "mnuCatManager").PerformClick();
 		Menu(f, "mnuOpenText").PerformClick();
 		Assert.Equal("line one\r\nline two\r\n", Text(f).Text);
 		Assert.Equal("* New - My Text is Treasure", f.Text);
@@ -65,6 +67,7 @@ public class FileTests : TreasureTest
 		f.OpenTreasure(path);
 		Answer(Fill("OK", "txtPassword=new", "txtConfirm=new"));
 		Menu(f, "mnuChangePassword").PerformClick();
+		Assert.False(f.Saved);
 		Text(f).Text = "changed";
 		Menu(f, "mnuSave").PerformClick();
 		Assert.Equal(Globals.CHECKPASS + "changed", CryptWarrior.DecryptFromFile(path, "new"));
@@ -92,5 +95,15 @@ public class FileTests : TreasureTest
 		Assert.Equal("", Text(f).Text);
 		Assert.Null(Program.Password);
 		Assert.Equal(Globals.CHECKPASS + "keep me", CryptWarrior.DecryptFromFile(path, "pw"));
+
+		// A save that fails keeps the text
+		Answer(Fill("OK", "txtPassword=pw"));
+		f.OpenTreasure(path);
+		File.Delete(path);
+		Directory.CreateDirectory(path);
+		Text(f).Text = "not saved";
+		Answer(Fill("Yes"));
+		Menu(f, "mnuNew").PerformClick();
+		Assert.Equal("not saved", Text(f).Text);
 	}
 }

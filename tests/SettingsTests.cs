@@ -32,6 +32,13 @@ public class SettingsTests : TreasureTest
 		string other = NewTreasure("other");
 		Program.ConfigProperties.setProperty("ExitOnIdleTime", true);
 		Program.ConfigProperties.setProperty("IdleTime", 1);
+		// The password dialog of a first save, closed by the idle exit, saves nothing
+		frmMain f = NewMain(false);
+		Text(f).Text = "edited";
+		Answer(FileName(NewPath(".mtt")), Wait);
+		Menu(f, "mnuSave").PerformClick();
+		Assert.Null(Program.CurrentFilename);
+		Field<Timer>(f, "timeKiller").Enabled = false;
 		// Started with a treasure named, as from the command line; once the window shows, it is
 		// edited and the password dialog of another treasure is left open, and so is the countdown
 		Answer(delegate(Form d)

@@ -49,7 +49,7 @@ namespace MyTextIsTreasure
 		private System.Windows.Forms.MenuItem mnuSettings;
 		private System.Windows.Forms.MenuItem mnuChangePassword;
 		private System.Windows.Forms.MenuItem mnuConfig;
-		private System.Windows.Forms.MenuItem ZZZ_Recent;
+		private System.Windows.Forms.MenuItem mnuRecent;
 		private System.Windows.Forms.MenuItem mnuRecent1;
 		private System.Windows.Forms.MenuItem mnuRecent2;
 		private System.Windows.Forms.MenuItem mnuRecent3;
@@ -86,7 +86,7 @@ namespace MyTextIsTreasure
 			this.menuItem8 = new System.Windows.Forms.MenuItem();
 			this.mnuOpenText = new System.Windows.Forms.MenuItem();
 			this.mnuOpenTreasure = new System.Windows.Forms.MenuItem();
-			this.ZZZ_Recent = new System.Windows.Forms.MenuItem();
+			this.mnuRecent = new System.Windows.Forms.MenuItem();
 			this.mnuRecent1 = new System.Windows.Forms.MenuItem();
 			this.mnuRecent2 = new System.Windows.Forms.MenuItem();
 			this.mnuRecent3 = new System.Windows.Forms.MenuItem();
@@ -138,7 +138,7 @@ namespace MyTextIsTreasure
 			this.mnuFile.MenuItems.Add(this.menuItem8);
 			this.mnuFile.MenuItems.Add(this.mnuOpenText);
 			this.mnuFile.MenuItems.Add(this.mnuOpenTreasure);
-			this.mnuFile.MenuItems.Add(this.ZZZ_Recent);
+			this.mnuFile.MenuItems.Add(this.mnuRecent);
 			this.mnuFile.MenuItems.Add(this.menuItem10);
 			this.mnuFile.MenuItems.Add(this.mnuSave);
 			this.mnuFile.MenuItems.Add(this.menuItem5);
@@ -166,13 +166,13 @@ namespace MyTextIsTreasure
 			this.mnuOpenTreasure.Text = "Open my Treasure";
 			this.mnuOpenTreasure.Click += new System.EventHandler(this.mnuOpenTreasure_Click);
 			// 
-			// ZZZ_Recent
+			// mnuRecent
 			// 
-			this.ZZZ_Recent.MenuItems.Add(this.mnuRecent1);
-			this.ZZZ_Recent.MenuItems.Add(this.mnuRecent2);
-			this.ZZZ_Recent.MenuItems.Add(this.mnuRecent3);
-			this.ZZZ_Recent.MenuItems.Add(this.mnuRecent4);
-			this.ZZZ_Recent.Text = "Recent Files";
+			this.mnuRecent.MenuItems.Add(this.mnuRecent1);
+			this.mnuRecent.MenuItems.Add(this.mnuRecent2);
+			this.mnuRecent.MenuItems.Add(this.mnuRecent3);
+			this.mnuRecent.MenuItems.Add(this.mnuRecent4);
+			this.mnuRecent.Text = "Recent Files";
 			// 
 			// mnuRecent1
 			// 

@@ -575,7 +575,7 @@ namespace MyTextIsTreasure
 				
 				if(this.Text.StartsWith(modChar))
 				{
-					this.Text = this.Text.Substring(2);
+					this.Text = this.Text.Substring(modChar.Length);
 				}	
 			}
 			else

@@ -1067,13 +1067,11 @@ namespace MyTextIsTreasure
 			
 			if(bForward)
 			{
-				int actOnCategory = catPos + 1;
-				return searchForward(actOnCategory);
+				return searchForward(catPos + 1);
 			}
 			else
 			{
-				int actOnCategory = catPos - 1;
-				return searchBackward(actOnCategory);
+				return searchBackward(catPos - 1);
 			}
 		}
 
